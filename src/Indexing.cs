@@ -190,7 +190,7 @@ namespace Demo_Framework
             // Strips the folder and then the extension to get the bare image name. Replace removes
             // every occurrence, so an image name that also contains its extension text loses that
             // text too.
-            string fn = name.Replace(Path.GetDirectoryName(name) + "\\", "");
+            string fn = name.Replace(Path.GetDirectoryName(name) + Path.DirectorySeparatorChar, "");
             fn = fn.Replace(Path.GetExtension(name), "");
 
             FileStream fs = new FileStream(name, FileMode.Open);
@@ -236,7 +236,7 @@ namespace Demo_Framework
             }
 
             //Save frequencies in binary file
-            fs = new FileStream(VWsPath + "\\" + fn + ext, FileMode.Create);
+            fs = new FileStream(VWsPath + Path.DirectorySeparatorChar + fn + ext, FileMode.Create);
             bf = new BinaryFormatter();
 
             //Save Visual to .Ext file
