@@ -21,11 +21,6 @@ namespace Demo_Framework
                                   ".RndCLDList",  ".RndEHDList",   ".RndSCDList",   ".SurfCEDDList", ".SurfCLDList", 
                                   ".SurfEHDList", ".SurfSCDList", ".SiftCEDDList", ".SiftCLDList", ".SiftEHDList", 
                                   ".SiftSCDList" };
-        /// <summary>
-        /// Set by buttonCalc_Click before any task starts, and read by every task when it builds
-        /// the output file name.
-        /// </summary>
-        string ext = "";
         public Indexing()
         {
             InitializeComponent();
@@ -106,11 +101,6 @@ namespace Demo_Framework
                 return;
             }
 
-            // The output extension comes from the first file only, e.g. ".SurfCEDDList" gives
-            // ".SurfCEDD". All images in this run are saved with it, even when the folder mixes
-            // descriptor kinds.
-            ext = Path.GetExtension(filePaths[0]).Replace("List", "");
-
             this.Cursor = Cursors.WaitCursor;
 
             this.buttonBrowse1.Enabled = false;
@@ -129,8 +119,29 @@ namespace Demo_Framework
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new DescriptorBinder();
 
-            double[][] codebook = bf.Deserialize(fs) as double[][];
+            // A corrupt file, or one that holds another type, leaves the codebook null.
+            double[][] codebook = null;
+            try
+            {
+                codebook = bf.Deserialize(fs) as double[][];
+            }
+            catch (SerializationException)
+            {
+            }
             fs.Close();
+
+            if (codebook == null)
+            {
+                MessageBox.Show("The codebook is not valid!!", "Error!!", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                this.Cursor = Cursors.Arrow;
+                this.label4.Visible = false;
+
+                this.buttonBrowse1.Enabled = true;
+                this.buttonBrowse2.Enabled = true;
+                this.buttonBrowse3.Enabled = true;
+                this.buttonCalc.Enabled = true;
+                return;
+            }
 
             Task[] tasks = new Task[filePaths.Length];
 
@@ -148,7 +159,7 @@ namespace Demo_Framework
                     {
                         // This continuation runs on the UI synchronization context and fires only
                         // for tasks that ran to completion, so the progress count leaves out
-                        // failed images.
+                        // failed images. A failed image cancels it instead.
                         this.Invoke((MethodInvoker)(() =>
                         {
                             this.progressBar1.Value += 1;
@@ -160,7 +171,8 @@ namespace Demo_Framework
             }
 
             // Runs once after every task has finished, whether it succeeded or failed. It restores
-            // the cursor, the buttons and the progress bar and shows the elapsed time.
+            // the cursor, the buttons and the progress bar, shows the elapsed time and tells how
+            // many images failed.
             Task.Factory.ContinueWhenAll(tasks, (antecedents) =>
             {
                 this.Invoke((MethodInvoker)(() =>
@@ -168,7 +180,15 @@ namespace Demo_Framework
                     stopwatch.Stop();
                     this.time.Text = stopwatch.Elapsed.ToString();
                     this.time.Visible = true;
-                    MessageBox.Show("Done!", "Success!", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    int failed = antecedents.Count(t => t.IsCanceled);
+                    if (failed == 0)
+                    {
+                        MessageBox.Show("Done!", "Success!", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    }
+                    else
+                    {
+                        MessageBox.Show(failed + "/" + antecedents.Length + " images failed!!", "Error!!", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
                     this.Cursor = Cursors.Arrow;
                     this.progressBar1.Value = 0;
                     this.label4.Visible = false;
@@ -198,8 +218,15 @@ namespace Demo_Framework
             bf.Binder = new DescriptorBinder();
 
             //Load descriptors from .List file
-            List<double[]> descriptors = bf.Deserialize(fs) as List<double[]>;
-            fs.Close();
+            List<double[]> descriptors;
+            try
+            {
+                descriptors = bf.Deserialize(fs) as List<double[]>;
+            }
+            finally
+            {
+                fs.Close();
+            }
 
             // Each descriptor adds exactly 1, so the histogram entries sum to descsRows. With 500
             // descriptors and 64 words, the 64 counts add up to 500.
@@ -235,13 +262,19 @@ namespace Demo_Framework
                 VWs[minIndex] += 1;
             }
 
-            //Save frequencies in binary file
-            fs = new FileStream(VWsPath + Path.DirectorySeparatorChar + fn + ext, FileMode.Create);
+            //Save frequencies in binary file, under the image's own kind: ".SurfCEDDList" gives ".SurfCEDD"
+            fs = new FileStream(VWsPath + Path.DirectorySeparatorChar + fn + Path.GetExtension(name).Replace("List", ""), FileMode.Create);
             bf = new BinaryFormatter();
 
             //Save Visual to .Ext file
-            bf.Serialize(fs, VWs);
-            fs.Close();
+            try
+            {
+                bf.Serialize(fs, VWs);
+            }
+            finally
+            {
+                fs.Close();
+            }
         }
         public double EuclideanDistance(double[] X, double[] Y)
         {

@@ -80,7 +80,8 @@ namespace Demo_Framework.Tests
 
         /// <summary>
         /// Runs the form as Program.Main does, fills the three path boxes and clicks Calculate,
-        /// closing each message box; returns the boxes' captions and what label4 showed at the end.
+        /// closing each message box; returns the boxes' captions and what label4 showed at the end,
+        /// or null where Calculate stayed disabled for 30 seconds.
         /// </summary>
         List<string> Calculate(string codebook, out string count)
         {
@@ -94,6 +95,7 @@ namespace Demo_Framework.Tests
                 Field<TextBox>(form, "textPathVWs").Text = outDir;
                 Button calc = Field<Button>(form, "buttonCalc");
                 bool clicked = false;
+                int ticks = 0;
                 System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
                 timer.Tick += (s, e) =>
                 {
@@ -102,10 +104,10 @@ namespace Demo_Framework.Tests
                         captions.Add(box.Text);
                         box.Close();
                     }
-                    if (clicked && calc.Enabled && Application.OpenForms.Count == 1)
+                    if (clicked && (calc.Enabled || ++ticks > 600) && Application.OpenForms.Count == 1)
                     {
                         timer.Stop();
-                        shown = Field<Label>(form, "label4").Text;
+                        shown = calc.Enabled ? Field<Label>(form, "label4").Text : null;
                         form.Close();
                     }
                 };
@@ -142,19 +144,20 @@ namespace Demo_Framework.Tests
                 new List<double[]> { new double[] { 1, 1 }, new double[] { 9, 1 }, new double[] { 5, 0 } });
             Save(Path.Combine(featuresDir, "img2.SurfCEDDList"),
                 new List<double[]> { new double[] { 0, 9 }, new double[] { 0, 11 }, new double[] { 10, 1 } });
+            // A second kind for img1 is saved under its own kind, beside the first.
+            Save(Path.Combine(featuresDir, "img1.SiftEHDList"), new List<double[]> { new double[] { 10, 1 }, new double[] { 9, 0 } });
             Save(Path.Combine(featuresDir, "other.txt"), new List<double[]> { new double[] { 0, 0 } });
-            Save(Path.Combine(featuresDir, "long.SurfCEDDList"), new List<double[]> { new double[] { 1, 2, 3 } });
-            Save(Path.Combine(featuresDir, "refused.SurfCEDDList"), new List<string> { "0" });
 
             string count;
             Assert.Equal(new[] { "Success!" }, Calculate(codebookPath, out count));
 
-            Assert.Equal("2/4", count);
-            Assert.Equal(new[] { "img1.SurfCEDD", "img2.SurfCEDD" },
-                Directory.GetFiles(outDir).Select(Path.GetFileName).OrderBy(f => f));
-            foreach (var expected in new[] { Tuple.Create("img1", new double[] { 2, 1, 0 }), Tuple.Create("img2", new double[] { 0, 1, 2 }) })
+            Assert.Equal("3/3", count);
+            Assert.Equal(new[] { "img1.SiftEHD", "img1.SurfCEDD", "img2.SurfCEDD" },
+                Directory.GetFiles(outDir).Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
+            foreach (var expected in new[] { Tuple.Create("img1.SurfCEDD", new double[] { 2, 1, 0 }),
+                Tuple.Create("img1.SiftEHD", new double[] { 0, 2, 0 }), Tuple.Create("img2.SurfCEDD", new double[] { 0, 1, 2 }) })
             {
-                using (FileStream fs = new FileStream(Path.Combine(outDir, expected.Item1 + ".SurfCEDD"), FileMode.Open))
+                using (FileStream fs = new FileStream(Path.Combine(outDir, expected.Item1), FileMode.Open))
                 {
                     Assert.Equal(expected.Item2, (double[])new BinaryFormatter().Deserialize(fs));
                 }
@@ -162,7 +165,20 @@ namespace Demo_Framework.Tests
         }
 
         [Fact]
-        public void CalculateStopsOnAnInvalidPath()
+        public void CalculateReportsImagesThatFail()
+        {
+            Save(Path.Combine(featuresDir, "img1.SurfCEDDList"), new List<double[]> { new double[] { 1, 1 } });
+            Save(Path.Combine(featuresDir, "long.SurfCEDDList"), new List<double[]> { new double[] { 1, 2, 3 } });
+            Save(Path.Combine(featuresDir, "refused.SurfCEDDList"), new List<string> { "0" });
+
+            string count;
+            Assert.Equal(new[] { "Error!!" }, Calculate(codebookPath, out count));
+            Assert.Equal("1/3", count);
+            Assert.Equal(new[] { "img1.SurfCEDD" }, Directory.GetFiles(outDir).Select(Path.GetFileName));
+        }
+
+        [Fact]
+        public void CalculateStopsOnAnInvalidPathOrCodebook()
         {
             string count;
             Save(Path.Combine(featuresDir, "img1.SurfCEDDList"), new List<double[]> { new double[] { 1, 1 } });
@@ -173,6 +189,13 @@ namespace Demo_Framework.Tests
             File.Delete(Path.Combine(featuresDir, "img1.SurfCEDDList"));
             Save(Path.Combine(featuresDir, "other.txt"), new List<double[]> { new double[] { 1, 1 } });
             Assert.Equal(new[] { "Error!!" }, Calculate(codebookPath, out count));
+            Assert.Empty(Directory.GetFiles(outDir));
+
+            // A codebook that is not a BinaryFormatter stream: the buttons come back.
+            Save(Path.Combine(featuresDir, "img1.SurfCEDDList"), new List<double[]> { new double[] { 1, 1 } });
+            File.WriteAllBytes(codebookPath, new byte[] { 1, 2, 3 });
+            Assert.Equal(new[] { "Error!!" }, Calculate(codebookPath, out count));
+            Assert.Equal("0/0", count);
             Assert.Empty(Directory.GetFiles(outDir));
         }
     }
