@@ -54,7 +54,6 @@ namespace Demo_Framework
         {
             string[] filePaths;
             string codebookPath, VWsPath;
-            int n = 0;
 
             // Each of the three paths is checked before any work starts, and an empty or missing
             // path stops the handler.
@@ -73,11 +72,9 @@ namespace Demo_Framework
                 filePaths = Directory.GetFiles(textPathDescs.Text, "*.*")
                                      .Where(f => extensions.Contains(Path.GetExtension(f))).ToArray();
 
-                n = filePaths.Length;
-
                 // The maximum equals the number of matching files, so one completed image advances
                 // the bar by one step.
-                this.progressBar1.Maximum = n;
+                this.progressBar1.Maximum = filePaths.Length;
 
                 if (filePaths.Length == 0)
                 {
@@ -148,13 +145,10 @@ namespace Demo_Framework
             int i = 0;
             foreach (string name in filePaths)
             {
-                string nameCopy = String.Copy(name);
-                string VWsPathCopy = String.Copy(VWsPath);
-
                 // Each task receives its own shallow clone of the codebook. The inner rows are
                 // still shared, and createVisualWord only reads them.
                 tasks[i] = Task.Factory.StartNew(
-                    () => createVisualWord(nameCopy, (double[][])codebook.Clone(), VWsPathCopy), tokenSource.Token)
+                    () => createVisualWord(name, (double[][])codebook.Clone(), VWsPath), tokenSource.Token)
                     .ContinueWith((antecedents) =>
                     {
                         // This continuation runs on the UI synchronization context and fires only
