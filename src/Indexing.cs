@@ -149,7 +149,7 @@ namespace Demo_Framework
                 // still shared, and createVisualWord only reads them.
                 tasks[i] = Task.Factory.StartNew(
                     () => createVisualWord(name, (double[][])codebook.Clone(), VWsPath), tokenSource.Token)
-                    .ContinueWith((antecedents) =>
+                    .ContinueWith((antecedent) =>
                     {
                         // This continuation runs on the UI synchronization context and fires only
                         // for tasks that ran to completion, so the progress count leaves out
